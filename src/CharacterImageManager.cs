@@ -354,19 +354,3 @@ public class CharacterImageManager : MonoBehaviour
         }
     }
 }
-
-public enum Looking
-{
-    ahead,
-    left,
-    right
-}
-
-public enum AmbientEmotion
-{
-    veryDissatisfied,
-    dissatisfied,
-    neutral,
-    satisfied,
-    verySatsified
-}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum MenuState { MainMenu, Start, End, Credits, Options }
-
 public class Menu : MonoBehaviour
 {
 	[SerializeField]
