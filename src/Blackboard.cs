@@ -282,7 +282,7 @@ public class Blackboard : MonoBehaviour
         {
             if (i != chr)
             {
-                characters[i].OnMatch(chr, bach, !removed, satisfaction);
+                characters[i].OnMatch(bach, chr, !removed, satisfaction);
             }
         }
     }

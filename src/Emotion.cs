@@ -49,10 +49,8 @@ public class Emotion
             int conflicts = character.GetNumberOfHistoricalConflicts(character.ActiveBachelor);
             int coops = character.GetNumberOfHitoricalCooperations(character.ActiveBachelor);
 
-            // Integer arithmetic with division done first: conflicts / (conflicts + coops) is 0
-            // unless coops is 0, so with 2 coops and 1 conflict the value is 2 - 0 = 2; with both
-            // zero it divides by zero.
-            activeAmbient = coops - conflicts / (conflicts + coops);
+            // From -1 (all conflicts) to 1 (all cooperations), and 0 with no history yet.
+            activeAmbient = conflicts + coops == 0 ? 0f : (float)(coops - conflicts) / (conflicts + coops);
 
             // Ties count as satisfied; the "very" levels need the count to pass BachelorChangeAt.
             if (conflicts > coops)

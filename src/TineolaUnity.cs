@@ -59,21 +59,21 @@ public class TineolaUnity : MonoBehaviour
         World Fanny_d = new World(new bool[] { true, false, false });
         // Thematic worlds are ordered like themes: Wealthy, Devout, Driven.
         World[] Fanny_ThematicWorlds = new World[] { Fanny_w, Fanny_p, Fanny_d };
-        Action[] Fanny_Actions = new Action[0];
+        Action[] Fanny_Actions = new Util(null).GenerateActions(propositions.Length);
         Character Fanny = new Character("Fanny",actualWorld, Fanny_ThematicWorlds, Fanny_Actions);
 
         World Jane_w = new World(new bool[] { false, false, true });
         World Jane_p = new World(new bool[] { true, false, true });
         World Jane_d = new World(new bool[] { true, true, false });
         World[] Jane_ThematicWorlds = new World[] { Jane_w, Jane_p, Jane_d };
-        Action[] Jane_Actions = new Action[0];
+        Action[] Jane_Actions = new Util(null).GenerateActions(propositions.Length);
         Character Jane = new Character("Jane", actualWorld, Jane_ThematicWorlds, Jane_Actions);
 
         World Liz_w = new World(new bool[] { true, false, true });
         World Liz_p = new World(new bool[] { false, true, false });
         World Liz_d = new World(new bool[] { false, true, true });
         World[] Liz_ThematicWorlds = new World[] { Liz_w, Liz_p, Liz_d };
-        Action[] Liz_Actions = new Action[0];
+        Action[] Liz_Actions = new Util(null).GenerateActions(propositions.Length);
         Character Liz = new Character("Elizabeth", actualWorld, Liz_ThematicWorlds, Liz_Actions);
 
         Character[] characters = new Character[] { Fanny, Jane, Liz };
