@@ -155,7 +155,7 @@ public partial class Scene
     /// <summary>
     /// Sets serialized fields, given as name and value in turn, as the scene loader does.
     /// </summary>
-    private static void Set(object target, params object[] fields)
+    public static void Set(object target, params object[] fields)
     {
         for (int i = 0; i < fields.Length; i += 2)
         {

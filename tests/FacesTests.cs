@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class FacesTests
@@ -70,5 +72,99 @@ public class FacesTests
             most = Math.Max(most, (now[i] - rest[i]).magnitude);
         }
         return most;
+    }
+}
+
+public class FaceRulesTests
+{
+    [Fact]
+    public void AnEmotionSustainsThenDecaysThenReleases()
+    {
+        EmotionAnimator animator = new EmotionAnimator();
+        animator.Set();
+        Steps(animator, 240);
+        Assert.Equal(1f, animator.Intensity);
+        Steps(animator, 60);
+        Assert.InRange(animator.Intensity, 0.5f, 0.9f);
+        Steps(animator, 200);
+        Assert.Equal(0f, animator.Intensity);
+    }
+
+    [Fact]
+    public void DuplicateVerticesAreWeldedAndOnlyMappedActionUnitsMove()
+    {
+        Frames.Reset();
+        GameObject o = new GameObject("Face");
+        MeshFilter filter = o.AddComponent<MeshFilter>();
+        filter.mesh = new Mesh();
+        filter.mesh.vertices = new Vector3[] { new Vector3(0f, 0f, 0f), new Vector3(1f, 0f, 0f), new Vector3(0f, 1f, 0f), new Vector3(1f, 0f, 0f) };
+        filter.mesh.triangles = new int[] { 0, 1, 2, 3, 2, 0 };
+        filter.mesh.AddBlendShapeFrame("Smile", 1f, new Vector3[] { Vector3.zero, Vector3.zero, new Vector3(0f, 0.5f, 0f), Vector3.zero }, null, null);
+        UIManager ui = o.AddComponent<UIManager>();
+        ui.dropDown = o.AddComponent<Dropdown>();
+        ui.enabled = false;
+        FaceMesh face = o.AddComponent<FaceMesh>();
+        face.ui = ui;
+        face.mesh = filter;
+        face.AUMap = new int[] { 12 };
+        Frames.Run(0f);
+
+        Assert.Equal(face.vIndex(1), face.vIndex(3));
+        Assert.NotEqual(face.vIndex(0), face.vIndex(1));
+        Assert.Equal(-1, face.GetAULocal(4));
+        face.SetImmediateAU(4, 1f);
+        Frames.Run(0f);
+        Assert.Equal(0f, face.W[0]);
+        face.SetImmediateAU(12, 1f);
+        Frames.Run(0f);
+        Assert.Equal(1f, face.W[0]);
+    }
+
+    [Fact]
+    public void TheSpriteFaceReactsThenReturnsToItsMood()
+    {
+        Frames.Reset();
+        GameObject o = new GameObject("Face");
+        CharacterImageManager face = o.AddComponent<CharacterImageManager>();
+        foreach (FieldInfo field in typeof(CharacterImageManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+        {
+            if (field.FieldType == typeof(Sprite))
+            {
+                field.SetValue(face, new Sprite { name = field.Name });
+            }
+            else if (field.FieldType == typeof(Image))
+            {
+                field.SetValue(face, o.AddComponent<Image>());
+            }
+        }
+        face.ResetAnimation();
+        face.ToggleAnimation(true);
+        face.SetAmbientEmotion(AmbientEmotion.verySatsified, false);
+
+        face.SetEmotion(EmotionType.reproach);
+        face.PlayEmotion(1f);
+        Frames.Run(0.5f);
+        Assert.Equal("MouthSad LeftEyebrowDown RightEyebrowDown", Shown(face));
+
+        Frames.Run(1f);
+        Assert.Equal("MouthHappy LeftEyebrowUp RightEyebrowUp", Shown(face));
+    }
+
+    private static string Shown(CharacterImageManager face)
+    {
+        string shown = string.Empty;
+        foreach (string part in new string[] { "Mouth", "LeftEyebrow", "RightEyebrow" })
+        {
+            shown += ((Image)typeof(CharacterImageManager).GetField(part, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(face)).sprite.name + " ";
+        }
+        return shown.Trim();
+    }
+
+    private static void Steps(EmotionAnimator animator, int steps)
+    {
+        for (int i = 0; i < steps; i++)
+        {
+            animator.Update();
+        }
     }
 }
