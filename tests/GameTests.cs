@@ -40,7 +40,7 @@ public class GameTests
 
         play.Do("click Back");
         Assert.Equal("Title: COMP 559: Final Project", play.seen.FindLast(line => line.StartsWith("Title:")));
-        Assert.Equal("Center label: Start", play.seen[play.seen.Count - 2]);
+        Assert.Equal("Center label: Start", play.seen.FindLast(line => line.StartsWith("Center label:")));
     }
 
     [Theory]
@@ -107,7 +107,8 @@ public class GameTests
         Assert.False(play.scene.Get<Button>("Ask Fanny").interactable);
 
         Think(play);
-        Assert.Matches("Player dialogue: Jane, what do you think of Mr. \\w+\\?\nJane dialogue: Since you ask me, I find", string.Join("\n", play.seen.FindAll(line => line.Contains("dialogue:") && line.EndsWith("?") || line.Contains("Since you ask me, I find"))));
+        Assert.True(play.Saw("Player dialogue: Jane, what do you think of Mr. William?"));
+        Assert.True(play.Saw("Jane dialogue: Since you ask me, I find Mr. William "));
         Assert.True(play.scene.Get<Button>("Ask Fanny").interactable);
         Assert.False(play.scene.Get<Button>("Ask Jane").interactable);
     }
