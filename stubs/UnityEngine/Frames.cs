@@ -59,33 +59,27 @@ namespace UnityEngine
             Input.buttonDown = pressed;
             pressed = -1;
             Time.time += frameTime;
-            foreach (MonoBehaviour behaviour in Live(false))
+            foreach (MonoBehaviour behaviour in Live(b => !b.awoken))
             {
-                if (!behaviour.awoken)
-                {
-                    behaviour.awoken = true;
-                    Send(behaviour, "Awake");
-                }
+                behaviour.awoken = true;
+                Send(behaviour, "Awake");
             }
-            foreach (MonoBehaviour behaviour in Live(true))
+            foreach (MonoBehaviour behaviour in Live(b => b.enabled && !b.started))
             {
-                if (!behaviour.started)
-                {
-                    behaviour.started = true;
-                    Send(behaviour, "Start");
-                }
+                behaviour.started = true;
+                Send(behaviour, "Start");
             }
             Time.deltaTime = FIXED_STEP;
             while (fixedTime + FIXED_STEP <= Time.time)
             {
                 fixedTime += FIXED_STEP;
-                foreach (MonoBehaviour behaviour in Live(true))
+                foreach (MonoBehaviour behaviour in Live(b => b.enabled && b.started))
                 {
                     Send(behaviour, "FixedUpdate");
                 }
             }
             Time.deltaTime = frameTime;
-            foreach (MonoBehaviour behaviour in Live(true))
+            foreach (MonoBehaviour behaviour in Live(b => b.enabled && b.started))
             {
                 Send(behaviour, "Update");
             }
@@ -126,9 +120,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Behaviours on active objects (only the enabled ones when enabledOnly is set), as they stand now.
+        /// Behaviours on active objects that meet the test, as they stand now.
         /// </summary>
-        private static List<MonoBehaviour> Live(bool enabledOnly)
+        private static List<MonoBehaviour> Live(Func<MonoBehaviour, bool> test)
         {
             List<MonoBehaviour> live = new List<MonoBehaviour>();
             foreach (GameObject gameObject in objects.ToArray())
@@ -138,7 +132,7 @@ namespace UnityEngine
                     foreach (Component component in gameObject.components.ToArray())
                     {
                         MonoBehaviour behaviour = component as MonoBehaviour;
-                        if (behaviour != null && (!enabledOnly || behaviour.enabled))
+                        if (behaviour != null && test(behaviour))
                         {
                             live.Add(behaviour);
                         }
@@ -153,10 +147,6 @@ namespace UnityEngine
         /// </summary>
         private static void Send(MonoBehaviour behaviour, string message)
         {
-            if (message != "Start" && message != "Awake" && !behaviour.started)
-            {
-                return;
-            }
             MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (method != null)
             {
