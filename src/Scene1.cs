@@ -52,10 +52,7 @@ public class Scene1 : MonoBehaviour {
 				GetComponent<AudioSource>().Play();
 
 			foreach (EmotionInterface f in faces) {
-                // Random.Range with two ints excludes the upper bound, so this yields 0..10 and
-                // the last entry of emotions (shame) is never picked. The rounding has no effect
-                // on an int.
-                int whichFace = Mathf.RoundToInt (Random.Range (0, 11));
+                int whichFace = Mathf.RoundToInt (Random.Range (0, emotions.Length));
                 f.emotion = emotions [whichFace];
 				f.PlayEmotion (500f);
 			}

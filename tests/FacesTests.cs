@@ -25,6 +25,24 @@ public class FacesTests
     }
 
     [Fact]
+    public void OverTheBeatsEveryEmotionIsShown()
+    {
+        UnityEngine.Random.InitState(1);
+        Play play = new Play(Scene.Faces());
+        System.Collections.Generic.HashSet<EmotionType> shown = new System.Collections.Generic.HashSet<EmotionType>();
+        for (int second = 0; second < 45; second++)
+        {
+            play.Do("wait 1");
+            for (int face = 0; face < 9; face++)
+            {
+                shown.Add(play.scene.Get<EmotionInterface>("Face " + face).emotion);
+            }
+        }
+
+        Assert.Superset(new System.Collections.Generic.HashSet<EmotionType>(play.scene.Get<Scene1>("Demo").emotions), shown);
+    }
+
+    [Fact]
     public void AnEmotionMovesTheFaceAndItSettlesBack()
     {
         Play play = new Play(Scene.Game());
