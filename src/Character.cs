@@ -495,9 +495,9 @@ public class Character
     // Get the animosity against another character for a given theme
     public float ThematicAnimosity(Character other, int theme1, int theme2)
     {
-        // Conflict uses theme1 on both sides, while satisfaction uses the other character's
-        // theme2.
-        return InterpersonalThematicConflict(other, theme1) * InterpersonalWorldSatisfaction(other, perceivedActual, other.thematicWorlds[theme2]);
+        // Conflict compares her theme1 world with the other character's theme2 world, and
+        // satisfaction uses the other character's theme2.
+        return InterpersonalThematicConflict(other, theme1, theme2) * InterpersonalWorldSatisfaction(other, perceivedActual, other.thematicWorlds[theme2]);
     }
 
     //

@@ -18,6 +18,16 @@ public class EngineTests
         Assert.True(engine.worldActual.CheckPreconditions(top.Postconditions));
         Assert.Contains("Actual World: " + engine.worldActual, engine.DumpCurrentState());
     }
+
+    [Fact]
+    public void ThematicFriendshipOverAPairComparesHerFirstThemeWithTheOthersSecond()
+    {
+        World perceived = new World(new bool[] { false, true, false });
+        Character lady = new Character("Fanny", perceived, new World[] { perceived, new World(new bool[3]) }, new Action[0]);
+        Character other = new Character("Jane", perceived, new World[] { new World(new bool[] { true, false, true }), perceived }, new Action[0]);
+
+        Assert.Equal(1f, lady.ThematicFriendship(other, 0, 1));
+    }
 }
 
 public class WorldTests
