@@ -12,6 +12,7 @@ namespace UnityEngine
     public static class Frames
     {
         private const float FIXED_STEP = 0.02f;
+        private const float FRAME_TIME = 1f / 30f;
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static bool quit;
@@ -42,23 +43,23 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames of frameTime seconds for the given time, at least one; false once Application.Quit was called.
+        /// Runs frames of FRAME_TIME seconds for the given time, at least one; false once Application.Quit was called.
         /// </summary>
-        public static bool Run(float seconds, float frameTime = 1f / 30f)
+        public static bool Run(float seconds)
         {
-            int frames = Math.Max(1, (int)Math.Round(seconds / frameTime));
+            int frames = Math.Max(1, (int)Math.Round(seconds / FRAME_TIME));
             for (int i = 0; i < frames && !quit; i++)
             {
-                Step(frameTime);
+                Step();
             }
             return !quit;
         }
 
-        private static void Step(float frameTime)
+        private static void Step()
         {
             Input.buttonDown = pressed;
             pressed = -1;
-            Time.time += frameTime;
+            Time.time += FRAME_TIME;
             foreach (MonoBehaviour behaviour in Live(b => !b.awoken))
             {
                 behaviour.awoken = true;
@@ -78,7 +79,7 @@ namespace UnityEngine
                     Send(behaviour, "FixedUpdate");
                 }
             }
-            Time.deltaTime = frameTime;
+            Time.deltaTime = FRAME_TIME;
             foreach (MonoBehaviour behaviour in Live(b => b.enabled && b.started))
             {
                 Send(behaviour, "Update");
