@@ -385,7 +385,7 @@ public class Blackboard : MonoBehaviour
     public bool IsConflictAtDialogueLocation()
     {
         int[] location = activeDialogue.DialogueLocation;
-        return (GetPropValueAtDialogueLocation() == GetBachelorPropAtDialogueLocation());
+        return (GetPropValueAtDialogueLocation() != GetBachelorPropAtDialogueLocation());
     }
 
     #endregion

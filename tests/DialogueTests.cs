@@ -55,6 +55,12 @@ public class DialogueTests
     }
 
     [Fact]
+    public void ConflictAtTheDialogueLocationIsDisagreementWithTheBachelor()
+    {
+        Assert.Equal(blackboard.GetConflictExists(0, 0, 0, 0), blackboard.IsConflictAtDialogueLocation());
+    }
+
+    [Fact]
     public void EachDialogueActDoesItsPart()
     {
         dialogue.ProcessDialogueAct(new DialogueAct(DialogueActions.Move, DialogueAxis.Theme, 2));
