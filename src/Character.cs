@@ -675,13 +675,13 @@ public class Character
     {
         for (int i = 0; i < perceptionTarget.Length; i++)
         {
-            switch (action.Preconditions.Values[i])
+            switch (action.Postconditions.Values[i])
             {
                 case Beta.False:
-                    perceptionTarget.SetAlpha(i, true);
+                    perceptionTarget.SetAlpha(i, false);
                     break;
                 case Beta.True:
-                    perceptionTarget.SetAlpha(i, false);
+                    perceptionTarget.SetAlpha(i, true);
                     break;
             }
         }

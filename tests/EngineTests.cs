@@ -20,6 +20,17 @@ public class EngineTests
     }
 
     [Fact]
+    public void AfterASuccessfulActSheBelievesItsPostconditions()
+    {
+        Action raise = new Action(new Condition(new Beta[] { Beta.True, Beta.DontCare }), new Condition(new Beta[] { Beta.DontCare, Beta.True }), null);
+        Character lady = new Character("Fanny", new World(new bool[] { true, false }), new World[] { new World(new bool[] { true, true }) }, new Action[] { raise });
+        new Tineola("Matchmaker", new string[] { "Personal" }, new string[] { "Wealthy", "Devout" }, new World(new bool[] { true, false }), new Character[] { lady });
+
+        Assert.EndsWith("Action Successful!", lady.NoisyAct());
+        Assert.Equal(new bool[] { true, true }, lady.PerceivedActual.Alpha);
+    }
+
+    [Fact]
     public void ThematicFriendshipOverAPairComparesHerFirstThemeWithTheOthersSecond()
     {
         World perceived = new World(new bool[] { false, true, false });
