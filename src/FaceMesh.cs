@@ -38,8 +38,8 @@ public class FaceMesh : MonoBehaviour
 
     public FaceVertex GetNearestVertex(Vector3 mPos)
     {
-        // Scans the render vertices, not the welded groups. It returns null unless some vertex
-        // lies within 0.04 of the point. Indexing v by render index assumes the two line up.
+        // Scans the render vertices, not the welded groups, and returns the nearest one's welded
+        // group, or null unless some vertex lies within 0.04 of the point.
         float min = (verts[0] - mPos).magnitude;
         int min_id = 0;
         for (int v = 1; v < verts.Length; v++)
@@ -54,7 +54,7 @@ public class FaceMesh : MonoBehaviour
 
         if (min < 0.04f)
         {
-            return (v[min_id]);
+            return (v[vIndex(min_id)]);
         }
 
         return (null);

@@ -115,9 +115,9 @@ public class FaceRulesTests
         GameObject o = new GameObject("Face");
         MeshFilter filter = o.AddComponent<MeshFilter>();
         filter.mesh = new Mesh();
-        filter.mesh.vertices = new Vector3[] { new Vector3(0f, 0f, 0f), new Vector3(1f, 0f, 0f), new Vector3(0f, 1f, 0f), new Vector3(1f, 0f, 0f) };
-        filter.mesh.triangles = new int[] { 0, 1, 2, 3, 2, 0 };
-        filter.mesh.AddBlendShapeFrame("Smile", 1f, new Vector3[] { Vector3.zero, Vector3.zero, new Vector3(0f, 0.5f, 0f), Vector3.zero }, null, null);
+        filter.mesh.vertices = new Vector3[] { new Vector3(0f, 0f, 0f), new Vector3(1f, 0f, 0f), new Vector3(0f, 1f, 0f), new Vector3(1f, 0f, 0f), new Vector3(1f, 1f, 0f) };
+        filter.mesh.triangles = new int[] { 0, 1, 2, 3, 2, 0, 1, 4, 2 };
+        filter.mesh.AddBlendShapeFrame("Smile", 1f, new Vector3[] { Vector3.zero, Vector3.zero, new Vector3(0f, 0.5f, 0f), Vector3.zero, Vector3.zero }, null, null);
         UIManager ui = o.AddComponent<UIManager>();
         ui.dropDown = o.AddComponent<Dropdown>();
         ui.enabled = false;
@@ -129,6 +129,7 @@ public class FaceRulesTests
 
         Assert.Equal(face.vIndex(1), face.vIndex(3));
         Assert.NotEqual(face.vIndex(0), face.vIndex(1));
+        Assert.Equal(new Vector3(1f, 1f, 0f), face.GetNearestVertex(new Vector3(1f, 0.99f, 0f)).x0);
         Assert.Equal(-1, face.GetAULocal(4));
         face.SetImmediateAU(4, 1f);
         Frames.Run(0f);
