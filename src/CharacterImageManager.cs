@@ -292,8 +292,9 @@ public class CharacterImageManager : MonoBehaviour
     /// </summary>
     public void StopPlayEmotion()
     {
-        // playingEmotion is left true, so if animation is on, Update will call GoToAmbientEmotion
-        // once more when the old timer runs out.
+        // Clearing playingEmotion stops the old timer, so Update does not go to the ambient mood
+        // again when it would have run out.
+        playingEmotion = false;
         GoToAmbientEmotion();
     }
 
