@@ -45,10 +45,10 @@ public class DialogueButton : MonoBehaviour {
 
         SetActiveValue(0);
 
+        loaded = true;
         ToggleInteractability(false);
 
 
-        loaded = true;
         UpdateAlpha();
     }
 
