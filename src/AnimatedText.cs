@@ -83,9 +83,9 @@ public class AnimatedText : MonoBehaviour
         outputText.text = string.Empty;
         speaking = true;
         dialogue = _dialogue;
-        // Starts at 1, so the first tick shows two characters. A timer of 1 unit per character
+        // Starts at 0, so the first tick shows one character. A timer of 1 unit per character
         // means each one takes 1/(textSpeed*speed) seconds; for example, 20 and 1 give 0.05 s.
-        position = 1;
+        position = 0;
         timer = 1;
 
         freeDialogueAfter = _freeDialogueAfter;
@@ -102,7 +102,7 @@ public class AnimatedText : MonoBehaviour
         outputText.text = string.Empty;
         speaking = true;
         dialogue = _dialogue;
-        position = 1;
+        position = 0;
         timer = 1;
 
         freeDialogueAfter = _freeDialogueAfter;
