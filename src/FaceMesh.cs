@@ -318,6 +318,8 @@ public class FaceMesh : MonoBehaviour
         for (int i = 0; i < w.Length; i++)
         {
             w[i] = 0.0f;
+            ambientW[i] = 0.0f;
+            immediateW[i].Reset();
         }
     }
     //For Debugging
@@ -325,7 +327,7 @@ public class FaceMesh : MonoBehaviour
     {
         for (int i = 0; i < w.Length; i++)
         {
-            w[i] = Random.Range(0.0f, 1.0f);
+            ambientW[i] = Random.Range(0.0f, 1.0f);
         }
     }
 
